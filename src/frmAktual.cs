@@ -275,7 +275,7 @@ namespace Treiberaktualisierung
                         // target is moved rather than copied, so the later copy never overwrites
                         // the only existing version.
                         string sBakfile = Path.GetDirectoryName(sZiel) + "\\B" +
-                            DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + Path.GetFileName(sZiel);
+                            DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Path.GetFileName(sZiel);
                         if (System.IO.File.Exists(sZiel))
                         {
                             System.IO.File.Move(sZiel, sBakfile);
@@ -287,7 +287,7 @@ namespace Treiberaktualisierung
                     if (System.IO.File.Exists(sZiel))
                     {
                         string sBakfile = Path.GetDirectoryName(sZiel) + "\\B" +
-                            DateTime.Now.ToString("yyyyMMddhhmmss") + "_" + Path.GetFileName(sZiel);
+                            DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Path.GetFileName(sZiel);
                         if (System.IO.File.Exists(sZiel))
                         {
                             System.IO.File.Move(sZiel, sBakfile);
