@@ -189,6 +189,7 @@ namespace Treiberaktualisierung
             string sCardreaderToolQuelleWork = "";
             string sCollectionFileWork = "";
             string sModuleDefFileWork = "";
+            int iRet = 0;
 
             switch (ActType)
             {
@@ -242,17 +243,22 @@ namespace Treiberaktualisierung
             }
             // A file is replaced only when a same-named update file sits beside this program.
             if( (sQuelleWork.Length > 0) && (System.IO.File.Exists(sQuelleWork)))
-                MyFileCopy(sQuelleWork, sQuelle, 0);
+                iRet |= MyFileCopy(sQuelleWork, sQuelle, 0);
             if ((sTachoCardQuelleWork.Length > 0) && (System.IO.File.Exists(sTachoCardQuelleWork)))
-                MyFileCopy(sTachoCardQuelleWork, sTachoCardQuelle, 0);
+                iRet |= MyFileCopy(sTachoCardQuelleWork, sTachoCardQuelle, 0);
             if ((sCardreaderToolQuelleWork.Length > 0) && (System.IO.File.Exists(sCardreaderToolQuelleWork)))
-                MyFileCopy(sCardreaderToolQuelleWork, sCardreaderToolQuelle, 0);
+                iRet |= MyFileCopy(sCardreaderToolQuelleWork, sCardreaderToolQuelle, 0);
             if ((sModuleDefFileWork.Length > 0) && (System.IO.File.Exists(sModuleDefFileWork)))
-                MyFileCopy(sModuleDefFileWork, sCollectionFileWork, 0);
-            // This message is shown even if no file was found or a copy failed, because MyFileCopy
-            // reports nothing back.
+                iRet |= MyFileCopy(sModuleDefFileWork, sCollectionFileWork, 0);
+            // Success is shown only when a file was replaced and no move or copy failed.
             string sTextA = "Treiberaktualisierung erfolgreich ausgeführt.";
-            MessageBox.Show(sTextA, "Treiberaktualisierung", MessageBoxButtons.OK, MessageBoxIcon.Information);
+            MessageBoxIcon eIcon = MessageBoxIcon.Information;
+            if (iRet != 1)
+            {
+                sTextA = (iRet == 0) ? "Treiberaktualisierung nicht ausgeführt: keine Datei aktualisiert." : "Treiberaktualisierung fehlgeschlagen.";
+                eIcon = MessageBoxIcon.Error;
+            }
+            MessageBox.Show(sTextA, "Treiberaktualisierung", MessageBoxButtons.OK, eIcon);
             // The form is closed after the update, so it runs once per start.
             ButExit_Click(sender, new EventArgs());
         }
@@ -260,6 +266,7 @@ namespace Treiberaktualisierung
         {
             int iRet = 0;
             string sRet = "";
+            string sBakfile = "";
 
             if( (sQuelle.Length > 0) && (sZiel.Length > 0) && (System.IO.File.Exists(sQuelle)) )
             {
@@ -274,11 +281,20 @@ namespace Treiberaktualisierung
                         // an underscore and the original name, e.g. B…_DKLicenceMonitor.exe. The
                         // target is moved rather than copied, so the later copy never overwrites
                         // the only existing version.
-                        string sBakfile = Path.GetDirectoryName(sZiel) + "\\B" +
+                        sBakfile = Path.GetDirectoryName(sZiel) + "\\B" +
                             DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Path.GetFileName(sZiel);
                         if (System.IO.File.Exists(sZiel))
                         {
-                            System.IO.File.Move(sZiel, sBakfile);
+                            try
+                            {
+                                System.IO.File.Move(sZiel, sBakfile);
+                            }
+                            catch (Exception e)
+                            {
+                                // A target that cannot be moved (locked, access denied) is left as it is.
+                                sRet = e.Message;
+                                return 2;
+                            }
                         }
                     }
                 }
@@ -286,11 +302,20 @@ namespace Treiberaktualisierung
                 {
                     if (System.IO.File.Exists(sZiel))
                     {
-                        string sBakfile = Path.GetDirectoryName(sZiel) + "\\B" +
+                        sBakfile = Path.GetDirectoryName(sZiel) + "\\B" +
                             DateTime.Now.ToString("yyyyMMddHHmmss") + "_" + Path.GetFileName(sZiel);
                         if (System.IO.File.Exists(sZiel))
                         {
-                            System.IO.File.Move(sZiel, sBakfile);
+                            try
+                            {
+                                System.IO.File.Move(sZiel, sBakfile);
+                            }
+                            catch (Exception e)
+                            {
+                                // A target that cannot be moved (locked, access denied) is left as it is.
+                                sRet = e.Message;
+                                return 2;
+                            }
                         }
                     }
                     else
@@ -300,9 +325,9 @@ namespace Treiberaktualisierung
                 try
                 {
                     // This runs after the move, so with a backup made the overwrite flag only
-                    // matters if a file has reappeared at the target. Any failure is caught here
-                    // and only its message is kept, so the caller is never told.
+                    // matters if a file has reappeared at the target.
                     System.IO.File.Copy(sQuelle, sZiel, true);
+                    iRet = 1;
                     // The source is deleted only when iDel is 1 and both files exist; every caller
                     // here passes 0, so the update files stay in the work folder.
                     if ((iDel == 1) && (System.IO.File.Exists(sQuelle)) && (System.IO.File.Exists(sZiel)))
@@ -311,11 +336,18 @@ namespace Treiberaktualisierung
                 catch (Exception e)
                 {
                     sRet = e.Message;
+                    // A failed copy puts the installed file back from its backup.
+                    if (sBakfile.Length > 0)
+                    {
+                        System.IO.File.Delete(sZiel);
+                        System.IO.File.Move(sBakfile, sZiel);
+                    }
+                    iRet = 2;
                 }
             }
             if (sRet.Length > 0)
                 sRet = "";
-            // Always returns 0, whether or not a copy happened.
+            // Returns 1 when the file was replaced, 2 when a move or copy failed and 0 otherwise.
             return iRet;
         }
         private void pictureBox1_Click(object sender, EventArgs e)

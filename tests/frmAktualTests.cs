@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Win32;
@@ -14,6 +15,7 @@ namespace Treiberaktualisierung.Tests
         private readonly string sTarget = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
         private readonly string sWorkPath = Path.GetDirectoryName(typeof(frmAktual).Assembly.Location);
         private string sMessageCaption;
+        private string sMessageText;
 
         public frmAktualTests()
         {
@@ -45,6 +47,8 @@ namespace Treiberaktualisierung.Tests
                     {
                         timer.Stop();
                         sMessageCaption = f.Text;
+                        // Mono's message box keeps its text in this field.
+                        sMessageText = (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f);
                         f.Close();
                         return;
                     }
@@ -75,6 +79,7 @@ namespace Treiberaktualisierung.Tests
             frmAktual form = Click("ButGo");
 
             Assert.Equal("Treiberaktualisierung", sMessageCaption);
+            Assert.Equal("Treiberaktualisierung erfolgreich ausgeführt.", sMessageText);
             Assert.True(form.IsDisposed);
             foreach (string sName in new[] { "DKLicenceMonitor.exe", "modules.dkmdf" })
             {
@@ -103,9 +108,29 @@ namespace Treiberaktualisierung.Tests
 
             Click("ButGo");
 
+            Assert.Equal("Treiberaktualisierung nicht ausgeführt: keine Datei aktualisiert.", sMessageText);
             Assert.False(File.Exists(Path.Combine(sTarget, "DKLicenceInfo.exe")));
             Assert.Equal("old collections", File.ReadAllText(Path.Combine(sTarget, "collections.dkcdf")));
             Assert.Single(Directory.GetFiles(sTarget));
+        }
+
+        [Fact]
+        public void Update_FailedCopyRestoresInstalledFileAndReportsFailure()
+        {
+            foreach (string sName in new[] { "DKLicenceMonitor.exe", "modules.dkmdf" })
+            {
+                File.WriteAllText(Path.Combine(sTarget, sName), "old " + sName);
+                File.WriteAllText(Path.Combine(sWorkPath, sName), "new " + sName);
+            }
+
+            // The locked update file cannot be read, so its copy fails after the installed file was moved.
+            using (new FileStream(Path.Combine(sWorkPath, "DKLicenceMonitor.exe"), FileMode.Open, FileAccess.Read, FileShare.None))
+                Click("ButGo");
+
+            Assert.Equal("Treiberaktualisierung fehlgeschlagen.", sMessageText);
+            Assert.Equal("old DKLicenceMonitor.exe", File.ReadAllText(Path.Combine(sTarget, "DKLicenceMonitor.exe")));
+            Assert.Empty(Directory.GetFiles(sTarget, "B*_DKLicenceMonitor.exe"));
+            Assert.Equal("new modules.dkmdf", File.ReadAllText(Path.Combine(sTarget, "modules.dkmdf")));
         }
     }
 }
