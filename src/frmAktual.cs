@@ -187,7 +187,7 @@ namespace Treiberaktualisierung
             string sQuelleWork = "";
             string sTachoCardQuelleWork = "";
             string sCardreaderToolQuelleWork = "";
-            string sCollectionFileWork = "";
+            string sModuleDefFileQuelle = "";
             string sModuleDefFileWork = "";
             int iRet = 0;
 
@@ -206,10 +206,8 @@ namespace Treiberaktualisierung
                     sTachoCardQuelle = sLicenceInfo;
                     sCardreaderToolQuelle = sCollectionFile;
                     // In this mode the fields are reused as slots: the LicenceInfo path goes into
-                    // the TachoCard slot, the collection file into the CardreaderTool slot, and
-                    // sCollectionFileWork holds the module definition target rather than a work
-                    // file.
-                    sCollectionFileWork = sModuleDefFile;
+                    // the TachoCard slot and the collection file into the CardreaderTool slot.
+                    sModuleDefFileQuelle = sModuleDefFile;
                     break;
                 case ETC_Command.KeyDownload:
                     sQuelle = sKeyDownload;
@@ -236,9 +234,9 @@ namespace Treiberaktualisierung
                 string sQ = Path.GetFileName(sCardreaderToolQuelle);
                 sCardreaderToolQuelleWork = sWorkPath + sQ;
             }
-            if (sCollectionFileWork.Length > 0)
+            if (sModuleDefFileQuelle.Length > 0)
             {
-                string sQ = Path.GetFileName(sCollectionFileWork);
+                string sQ = Path.GetFileName(sModuleDefFileQuelle);
                 sModuleDefFileWork = sWorkPath + sQ;
             }
             // A file is replaced only when a same-named update file sits beside this program.
@@ -249,7 +247,7 @@ namespace Treiberaktualisierung
             if ((sCardreaderToolQuelleWork.Length > 0) && (System.IO.File.Exists(sCardreaderToolQuelleWork)))
                 iRet |= MyFileCopy(sCardreaderToolQuelleWork, sCardreaderToolQuelle, 0);
             if ((sModuleDefFileWork.Length > 0) && (System.IO.File.Exists(sModuleDefFileWork)))
-                iRet |= MyFileCopy(sModuleDefFileWork, sCollectionFileWork, 0);
+                iRet |= MyFileCopy(sModuleDefFileWork, sModuleDefFileQuelle, 0);
             // Success is shown only when a file was replaced and no move or copy failed.
             string sTextA = "Treiberaktualisierung erfolgreich ausgeführt.";
             MessageBoxIcon eIcon = MessageBoxIcon.Information;
